@@ -1,0 +1,29 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Overlay shown after the player watches an ad.
+/// </summary>
+public class TapToContinuePopup : BasePopup
+{
+	public TapToContinuePopup()
+    {
+
+    }
+    
+	public override void ShowPopup(float fadeTime = 0.2f)
+    { 
+        base.ShowPopup(fadeTime);
+    }
+
+	public override void HidePopup(float fadeTime = 0.2f)
+    {
+        base.HidePopup(fadeTime);
+    }
+
+	public void TapToContinuePopupButtonClick()
+    {
+        // GameManager hides this popup and raises the game-over event with false.
+        Singleton.GameManager.ContinueLostGame();
+    }
+}
