@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using MathUtils;
+using static MathUtils;
 using UnityEngine;
 
 /// <summary>

@@ -201,7 +201,7 @@ public class BlinkUI : MonoBehaviour
 
             case MovePattern.BACK_ON_START_AND_WAIT:
                 
-                if (stateDesc.phase == StateMachine.StateMachinePhase.ENTER_TO_STATE)
+                if (stateDesc.phase == StateMachine.StateMachinePhase.INIT)
                 {
                     // Jump back to the start before waiting, so the pause happens at the start
                     // position.

@@ -56,7 +56,7 @@ public class CanvasFader : MonoBehaviour
 		_fCurrentAlpha = _fBaseAlpha;
 	}
 	
-	public void Show(float fadeTime)
+	public void Show(float fadeTime = STANDARD_FADE_TIME)
 	{ 
 		// Activated first so Update runs; alpha starts at zero before the fade-in.
 		gameObject.SetActive(true);
@@ -66,7 +66,7 @@ public class CanvasFader : MonoBehaviour
 		_visibilityState = VisibilityState.SHOW_IN_PROGRESS;
 	}
 	
-	public void Hide(float fadeTime)
+	public void Hide(float fadeTime = STANDARD_FADE_TIME)
 	{ 
 		_fFadeTime = fadeTime;
 		// The counter counts down from the fade time, so the hide starts at full base alpha.

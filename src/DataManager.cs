@@ -2,9 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
-using Valvatix.Base;
 using UnityEngine;
-using Usefull;
+using static Usefull;
 
 /// <summary>
 /// Owns the config and profile managers, each created and loaded on first access through its

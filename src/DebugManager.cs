@@ -1,4 +1,3 @@
-using Valvatix.Base;
 using UnityEngine;
 
 /// <summary>

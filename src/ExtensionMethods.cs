@@ -18,7 +18,7 @@ public static class ExtensionMethods
         }
 
     }
-    static System.Reflection.Assembly resolve(Object sender, ResolveEventArgs args)
+    static System.Reflection.Assembly resolve(object sender, ResolveEventArgs args)
     {
         System.Reflection.AssemblyName assembly = new System.Reflection.AssemblyName(args.Name);
         if (assembly.Name == args.Name) return null;

@@ -13,6 +13,7 @@ public class FabricPluginPrinter : FabricPluginWrapper
 
     public override void LogEvent(string eventName)
     {
+        Debug.Log("Fabric LogEvent: " + eventName);
     }
 
     public override void LogEvent(string eventName, Dictionary<string, string> parameters)
@@ -21,9 +22,9 @@ public class FabricPluginPrinter : FabricPluginWrapper
         // A null map throws here; an empty map leaves the text empty.
         foreach (var varNvp in parameters)
         {
-            parametersText += "Key = " + varNvp.Key + ", Value = " + varNvp.Value;
+            parametersText += "Key = " + varNvp.Key + ", Value = " + varNvp.Value + "; ";
         }
-
+        Debug.Log("Fabric LogEvent: " + eventName + " (" + parametersText + ")");
     }
 
     #endregion

@@ -17,6 +17,7 @@ public class FlurryPluginPrinter : FlurryPluginWrapper
 
     public override void LogEvent(string eventName)
     {
+        Debug.Log("Flurry LogEvent: " + eventName);
     }
 
     public override void LogEvent(string eventName, Dictionary<string, string> parameters)
@@ -25,9 +26,9 @@ public class FlurryPluginPrinter : FlurryPluginWrapper
         // A null map throws here; an empty map leaves the text empty.
         foreach (var varNvp in parameters)
         {
-            parametersText += "Key = " + varNvp.Key + ", Value = " + varNvp.Value;
+            parametersText += "Key = " + varNvp.Key + ", Value = " + varNvp.Value + "; ";
         }
-
+        Debug.Log("Flurry LogEvent: " + eventName + " (" + parametersText + ")");
     }
 
     #endregion

@@ -63,7 +63,7 @@ public class GameManager : BaseSingletonObject
 
     private void OnSceneClose(ScenesManager.ESceneType scene, ScenesManager.LevelStatePhase phase)
     { 
-        if(scene == ScenesManager.ESceneType.PLAY_LEVEL && phase == ScenesManager.LevelStatePhase.INIT)
+        if(scene == ScenesManager.ESceneType.PLAY_LEVEL && phase == ScenesManager.LevelStatePhase.BEGIN)
         { 
 			// Reset meta data
 			lineCreator = null;
@@ -100,7 +100,7 @@ public class GameManager : BaseSingletonObject
         if(sceneType == ScenesManager.ESceneType.PLAY_LEVEL && phase == ScenesManager.LevelStatePhase.END)
         { 
             nextLevelIndex = Singleton.ScenesManager.GetCurrentPlayLevelIndex() + 1;
-            requirementsOfNextLevel = Singleton.DataManager.ConfigManager.Viewer.GetLevelRequirement(nextLevelIndex);
+            requirementsOfNextLevel = nextLevelIndex < Singleton.DataManager.ConfigManager.Viewer.GetLevelsCount() ? Singleton.DataManager.ConfigManager.Viewer.GetLevelRequirement(nextLevelIndex) : 0;
 
             GameObject go = GameObject.Find("LineCreator");
             lineCreator = go.GetComponent<LineCreator>();

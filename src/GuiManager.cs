@@ -60,7 +60,7 @@ public class GuiManager : BaseSingletonObject
 		// Popups are looked up once when the shared scene starts; the properties stay null for any
 		// popup that is not found.
 		if(sceneType == ScenesManager.ESceneType.SCENE_SHARED 
-            && phase == ScenesManager.LevelStatePhase.INIT)
+            && phase == ScenesManager.LevelStatePhase.BEGIN)
 		{ 
 			DebugPopup = AddPopupToList(Object.FindObjectOfType<DebugPopup>(), "DebugPopup");
 			SummaryPopup = AddPopupToList(Object.FindObjectOfType<SummaryPopup>(), "SummaryPopup");

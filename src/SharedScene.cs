@@ -1,6 +1,6 @@
 using UnityEngine;
 
-using DebugToolbar.Events;
+using static DebugToolbar.Events;
 
 /// <summary>
 /// Listens for the debug toolbar plus/minus and dice events while this object exists.

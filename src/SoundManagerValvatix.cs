@@ -10,7 +10,7 @@ public class SoundManagerValvatix : BaseSingletonObject
 
 		Singleton.ScenesManager.OnSceneLoad += ScenesManager_OnSceneLoad;
 
-		SoundManagerProIstance = FindObjectOfType<SoundManager>().gameObject;
+		SoundManagerProIstance = Object.FindObjectOfType<SoundManager>().gameObject;
 		Singleton.DataManager.ProfileManager.OnProfileDataRefresh += OnProfileDataRefresh;
 	}
 
