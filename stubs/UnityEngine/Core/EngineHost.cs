@@ -71,6 +71,7 @@ namespace UnityEngine
 			Time.Reset();
 			Input.Reset();
 			Physics2D.Reset();
+			Random.Reset();
 		}
 	}
 }

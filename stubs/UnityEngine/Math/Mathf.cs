@@ -60,7 +60,13 @@ namespace UnityEngine
 
 	public static class Random
 	{
-		static System.Random _random = new System.Random();
+		static System.Random _random = new System.Random(0);
+
+		// The host starts every run from the same seed, so a file of commands replays the same game.
+		internal static void Reset()
+		{
+			_random = new System.Random(0);
+		}
 
 		// A float in [0, 1], both ends included.
 		public static float value
