@@ -130,8 +130,9 @@ public class ResizeBehaviour : MonoBehaviour
         {
             case PulseState.CHANGE_SCALE:
 
-                // transitionTime 0.5 adds 2 per second, so raw progress reaches 1 after 0.5 s.
-                _scaleProgress += Time.deltaTime / transitionTime;
+                // transitionTime 0.5 adds 2 per second, so raw progress reaches 1 after 0.5 s and
+                // stays there: past 1 the slowdown curves fall back below 1.
+                _scaleProgress = Mathf.Min(_scaleProgress + Time.deltaTime / transitionTime, 1.0f);
 
                 switch(choosenProgres)
                 {
@@ -159,8 +160,8 @@ public class ResizeBehaviour : MonoBehaviour
                 // All three axes get the same value, unlike PulseBehaviour, which keeps z.
                 transform.localScale = new Vector3(_newScale, _newScale, _newScale);
 
-                // The end test uses the eased value, so the chosen MathUtils.Progress function has
-                // to reach 1 for the resize to finish.
+                // The end test uses the eased value; every MathUtils.Progress function used here
+                // gives 1 at a raw progress of 1, so each resize finishes.
                 if (_progressCalculated >= 1)
                 {
                     _scaleProgress = 0;
