@@ -115,18 +115,6 @@ public class LevelTests
 		return texts;
 	}
 
-	private static AudioSource Playing(string clip)
-	{
-		foreach (AudioSource source in UnityEngine.Object.FindObjectsOfType<AudioSource>())
-		{
-			if (source.clip != null && source.clip.name == clip && source.isPlaying)
-			{
-				return source;
-			}
-		}
-		return null;
-	}
-
 	[Fact]
 	public void FirstPlayLoadsTheLevelRunsTheTutorialSpawnsAnimalsAndTheHudPausesAndLeaves()
 	{
@@ -140,7 +128,7 @@ public class LevelTests
 		Assert.Equal(4.5f, Camera.main.orthographicSize);
 		Assert.Equal(new Vector3(0f, 0f, -1f), Camera.main.transform.position);
 		Assert.Equal(3, GameObject.Find("CloudManager").transform.childCount);
-		Assert.NotNull(Playing("playLevels_music"));
+		Assert.NotNull(Play.Sound("playLevels_music"));
 
 		// Job 5: the tutorial pauses the game; each part locks the button until its animation ends.
 		TutorialPopup tutorial = UnityEngine.Object.FindObjectOfType<TutorialPopup>();
@@ -206,7 +194,7 @@ public class LevelTests
 		host.Click("LevelSoundToggle");
 		Assert.True(SoundManager.PlaySFX("fxGuiButton").mute);
 		host.Click("LevelMusicToggle");
-		Assert.True(Playing("playLevels_music").mute);
+		Assert.True(Play.Sound("playLevels_music").mute);
 		Assert.Contains("\"sound\":true,\"music\":true", File.ReadAllText(Play.ProfileFile));
 		host.Click("BackToMenuButton");
 		Assert.Equal(1f, Time.timeScale);
@@ -245,7 +233,7 @@ public class LevelTests
 		Line wrong = cow.GetComponent<Animal>().activeLine;
 		Assert.False(wrong.IsLineCorrect());
 		Assert.NotNull(wrong.transform.Find("BadDot(Clone)"));
-		Assert.NotNull(Playing("Error_line"));
+		Assert.NotNull(Play.Sound("Error_line"));
 		Assert.Contains("Vibrator: vibrate 30 ms", host.Log);
 		host.Up(inward.x, inward.y);
 
@@ -311,7 +299,7 @@ public class LevelTests
 		Assert.Equal("1", Text("BestScoreText"));
 		Assert.Null(GameObject.Find("ScorePanel"));
 		Play.Until(host, () => GameObject.Find("ReplayButton") != null && GameObject.Find("NextLevelButton") != null, "summary buttons", 3f);
-		Assert.NotNull(Playing("Summary_best_score"));
+		Assert.NotNull(Play.Sound("Summary_best_score"));
 		Assert.Contains("Flurry LogEvent: LEVEL_0_COMPLETED (Key = PointsObtained, Value = 1; )", host.Log);
 		Assert.Contains("Flurry LogEvent: PLAY_END (Key = FarmIndex, Value = 0; Key = PointsObtained, Value = 1; )", host.Log);
 		string saved = File.ReadAllText(Play.ProfileFile);
@@ -340,7 +328,7 @@ public class LevelTests
 		Assert.NotNull(GameObject.Find("SummaryPopup"));
 		Assert.Equal("Level 2", Text("UnlockedLevelName"));
 		Assert.NotNull(GameObject.Find("NextLevelButton"));
-		Play.Until(host, () => Playing("Level_unlocked") != null, "unlock shown", 3f);
+		Play.Until(host, () => Play.Sound("Level_unlocked") != null, "unlock shown", 3f);
 		Assert.Null(GameObject.Find("SummaryButtonPanel"));
 		Assert.Contains("\"unlockedLevelsId\":[\"level_0\",\"level_1\"]", File.ReadAllText(Play.ProfileFile));
 		host.Click("UnlockedLevelOkButton");
@@ -357,7 +345,7 @@ public class LevelTests
 		Assert.Null(GameObject.Find("SummaryPopup"));
 		Singleton.GuiManager.SummaryPopup.ShowPopup();
 		Assert.Equal("Level 3", Text("UnlockedLevelName"));
-		Play.Until(host, () => Playing("Level_unlocked") != null, "unlock shown", 3f);
+		Play.Until(host, () => Play.Sound("Level_unlocked") != null, "unlock shown", 3f);
 		host.Click("UnlockedLevelOkButton");
 		Play.Until(host, () => GameObject.Find("NextLevelButton") != null, "summary buttons", 3f);
 

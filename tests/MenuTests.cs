@@ -5,18 +5,6 @@ using Xunit;
 
 public class MenuTests
 {
-	private static AudioSource Music(string connection)
-	{
-		foreach (AudioSource source in Object.FindObjectsOfType<AudioSource>())
-		{
-			if (source.clip != null && source.clip.name == connection + "_music" && source.isPlaying)
-			{
-				return source;
-			}
-		}
-		return null;
-	}
-
 	[Fact]
 	public void MainMenuOptionsMuteAndSaveAndPlayOpensTheLevelList()
 	{
@@ -26,7 +14,7 @@ public class MenuTests
 		host.Click("SoundToggle");
 		Assert.True(SoundManager.PlaySFX("fxGuiButton").mute);
 		host.Click("MusicToggle");
-		Assert.True(Music("mainMenuScene").mute);
+		Assert.True(Play.Sound("mainMenuScene_music").mute);
 		Assert.Contains("\"sound\":true,\"music\":true", File.ReadAllText(Play.ProfileFile));
 
 		host.Click("PlayButton");

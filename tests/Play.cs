@@ -26,6 +26,19 @@ public static class Play
 		return host;
 	}
 
+	/// <summary>The playing audio source of that clip, or null.</summary>
+	public static AudioSource Sound(string clip)
+	{
+		foreach (AudioSource source in UnityEngine.Object.FindObjectsOfType<AudioSource>())
+		{
+			if (source.clip != null && source.clip.name == clip && source.isPlaying)
+			{
+				return source;
+			}
+		}
+		return null;
+	}
+
 	public static void Until(GameHost host, Func<bool> condition, string what, float seconds = 15f)
 	{
 		Assert.True(host.WaitUntil(condition, seconds), what);
