@@ -70,7 +70,7 @@ public class EffectTests
 	public void FadersFadeInAndOutToTheirBaseAlphaAndHideTheirObject()
 	{
 		GameHost host = Play.ToMenu();
-		SpriteRenderer sprite = new GameObject("Sprite", typeof(SpriteRenderer)).GetComponent<SpriteRenderer>();
+		SpriteRenderer sprite = new GameObject("Sprite").AddComponent<SpriteRenderer>();
 		sprite.color = new Color(1f, 1f, 1f, 0.8f);
 		SpriteAlphaFader spriteFader = sprite.gameObject.AddComponent<SpriteAlphaFader>();
 		CanvasFader canvasFader = new GameObject("Panel").AddComponent<CanvasFader>();
@@ -142,7 +142,7 @@ public class EffectTests
 		Assert.Equal(Vector3.one, pulse.transform.localScale);
 
 		// The glow's alpha goes up and down over the period; stopping restores its colour.
-		SpriteRenderer glow = new GameObject("Glow", typeof(SpriteRenderer)).GetComponent<SpriteRenderer>();
+		SpriteRenderer glow = new GameObject("Glow").AddComponent<SpriteRenderer>();
 		glow.color = new Color(1f, 0.5f, 0f, 1f);
 		PulseAlphaBehaviour alphaPulse = glow.gameObject.AddComponent<PulseAlphaBehaviour>();
 		alphaPulse.fPulsePeriodTime = 0.2f;
@@ -209,7 +209,7 @@ public class EffectTests
 		ShakeBehaviour shake = shaken.AddComponent<ShakeBehaviour>();
 		shake.shakeSpeed = 30f;
 		shake.shakePower = 20f;
-		Func<float> swing = () => Mathf.Abs((shaken.transform.localEulerAngles.z - 30f + 540f) % 360f - 180f);
+		Func<float> swing = () => Mathf.Abs((shaken.transform.localRotation.eulerAngles.z - 30f + 540f) % 360f - 180f);
 		host.Wait(0.05f);
 		bool once = false;
 		shake.OnShakedOnceComplete += () => once = true;

@@ -33,7 +33,6 @@ namespace UnityEngine
 	{
 		internal MonoBehaviour owner;
 		internal IEnumerator routine;
-		internal string methodName;
 		internal Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		internal object waitingFor;
 		internal float resumeTime;
@@ -427,11 +426,6 @@ namespace UnityEngine
 			i.method = method;
 			i.time = Time.time + delay;
 			invokes.Add(i);
-		}
-
-		internal static void CancelInvoke(MonoBehaviour target)
-		{
-			invokes.RemoveAll(i => i.target == (object)target);
 		}
 
 		private static void Call(string message)

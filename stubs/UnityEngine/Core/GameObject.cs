@@ -25,14 +25,6 @@ namespace UnityEngine
 			Engine.PlaceNew(this, null);
 		}
 
-		public GameObject(string name, params Type[] components) : this(name)
-		{
-			foreach (Type type in components)
-			{
-				AddComponent(type);
-			}
-		}
-
 		internal GameObject(string name, bool rect, bool detached)
 		{
 			this.name = name;
@@ -98,11 +90,6 @@ namespace UnityEngine
 			{
 				Engine.Deactivate(this);
 			}
-		}
-
-		public bool CompareTag(string value)
-		{
-			return tag == value;
 		}
 
 		internal void MoveToScene(SceneData target)
@@ -271,12 +258,6 @@ namespace UnityEngine
 			get { return gameObjectValue.transform; }
 		}
 
-		public string tag
-		{
-			get { return gameObjectValue.tag; }
-			set { gameObjectValue.tag = value; }
-		}
-
 		internal override string GetName()
 		{
 			return gameObjectValue.name;
@@ -315,21 +296,6 @@ namespace UnityEngine
 		public T GetComponentInParent<T>()
 		{
 			return gameObjectValue.GetComponentInParent<T>();
-		}
-
-		public bool CompareTag(string value)
-		{
-			return gameObjectValue.tag == value;
-		}
-
-		public void SendMessage(string methodName)
-		{
-			gameObjectValue.SendMessage(methodName, null);
-		}
-
-		public void SendMessage(string methodName, object value)
-		{
-			gameObjectValue.SendMessage(methodName, value);
 		}
 	}
 
@@ -377,33 +343,16 @@ namespace UnityEngine
 			return Engine.StartCoroutine(this, routine);
 		}
 
-		public Coroutine StartCoroutine(string methodName)
-		{
-			return StartCoroutine(methodName, null);
-		}
-
 		public Coroutine StartCoroutine(string methodName, object value)
 		{
 			MethodInfo method = Engine.FindMethod(GetType(), methodName);
 			object[] args = method.GetParameters().Length == 1 ? new object[] { value } : null;
-			Coroutine c = StartCoroutine((IEnumerator)method.Invoke(this, args));
-			c.methodName = methodName;
-			return c;
+			return StartCoroutine((IEnumerator)method.Invoke(this, args));
 		}
 
 		public void StopCoroutine(Coroutine routine)
 		{
 			Engine.StopCoroutines(this, c => c == routine);
-		}
-
-		public void StopCoroutine(IEnumerator routine)
-		{
-			Engine.StopCoroutines(this, c => c.routine == routine);
-		}
-
-		public void StopCoroutine(string methodName)
-		{
-			Engine.StopCoroutines(this, c => c.methodName == methodName);
 		}
 
 		public void StopAllCoroutines()
@@ -416,15 +365,6 @@ namespace UnityEngine
 			Engine.Invoke(this, methodName, time);
 		}
 
-		public void CancelInvoke()
-		{
-			Engine.CancelInvoke(this);
-		}
-
-		public static void print(object message)
-		{
-			Debug.Log(message);
-		}
 	}
 
 	public class ScriptableObject : Object

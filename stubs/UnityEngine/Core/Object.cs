@@ -118,15 +118,6 @@ namespace UnityEngine
 			return (T)Instantiate((Object)original, parent);
 		}
 
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-		{
-			T copy = Instantiate(original);
-			Transform t = copy is Component ? ((Component)(Object)copy).transform : ((GameObject)(Object)copy).transform;
-			t.position = position;
-			t.rotation = rotation;
-			return copy;
-		}
-
 		public static Object Instantiate(Object original)
 		{
 			return Instantiate(original, null);

@@ -67,7 +67,6 @@ namespace UnityEngine
 	{
 		public Vector2 position;
 		public TouchPhase phase;
-		public int fingerId;
 	}
 
 	/// <summary>The player's finger, set by the host before each frame: down and up last one frame.</summary>
@@ -93,11 +92,6 @@ namespace UnityEngine
 		public static bool GetMouseButtonUp(int button)
 		{
 			return button == 0 && up;
-		}
-
-		public static bool GetMouseButton(int button)
-		{
-			return button == 0 && held;
 		}
 
 		public static Touch GetTouch(int index)
