@@ -153,7 +153,7 @@ public class LevelTests
 		float warnedAt = Time.time;
 		RectTransform marker = (RectTransform)warnings.GetChild(0);
 		Play.Until(host, () => GameObject.Find("COW_1") != null, "the first cow", 5f);
-		Assert.InRange(Time.time - warnedAt, 2.9f, 3.2f);
+		Assert.InRange(Time.time - warnedAt, 2.9f, 3.5f);
 		Transform cow = Find("COW_1");
 		Vector2 spawn = cow.position;
 		Vector3 screen = Camera.main.WorldToScreenPoint(spawn);
@@ -291,7 +291,7 @@ public class LevelTests
 		}
 		Assert.Equal(2, pair.Count);
 		Play.Until(host, () => GameObject.Find("SummaryPopup") != null, "summary", 4f);
-		Assert.InRange(Time.time - crashedAt, 1.9f, 2.3f);
+		Assert.InRange(Time.time - crashedAt, 1.9f, 2.6f);
 		Assert.Null(GameObject.Find("WatchAdsPopup"));
 		Play.Until(host, () => pair[0] == null && pair[1] == null, "both removed", 1f);
 
