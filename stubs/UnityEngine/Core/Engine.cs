@@ -32,7 +32,6 @@ namespace UnityEngine
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour owner;
-		internal IEnumerator routine;
 		internal Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		internal object waitingFor;
 		internal float resumeTime;
@@ -311,7 +310,6 @@ namespace UnityEngine
 		{
 			Coroutine c = new Coroutine();
 			c.owner = owner;
-			c.routine = routine;
 			c.stack.Push(routine);
 			if (!owner.gameObject.IsLive)
 			{
