@@ -447,27 +447,27 @@ public class Animal : MonoBehaviour
         float angle = CountAngle(nextDirection);
 
 
-        if (angle > 0 && angle < 60)
+        if (angle >= 0 && angle < 60)
         {
             animalRepresentation.SetTrigger(DirectionToAnimation(Direction.UP_RIGHT));
         }
-        else if (angle > 60 && angle < 120)
+        else if (angle >= 60 && angle < 120)
         {
             animalRepresentation.SetTrigger(DirectionToAnimation(Direction.UP));
         }
-        else if (angle > 120 && angle < 180)
+        else if (angle >= 120 && angle < 180)
         {
             animalRepresentation.SetTrigger(DirectionToAnimation(Direction.UP_LEFT));
         }
-        else if (angle > 180 && angle < 240)
+        else if (angle >= 180 && angle < 240)
         {
             animalRepresentation.SetTrigger(DirectionToAnimation(Direction.DOWN_LEFT));
         }
-        else if (angle > 240 && angle < 300)
+        else if (angle >= 240 && angle < 300)
         {
             animalRepresentation.SetTrigger(DirectionToAnimation(Direction.DOWN));
         }
-        else if(angle > 300 && angle < 360)
+        else if(angle >= 300 && angle < 360)
         {
             animalRepresentation.SetTrigger(DirectionToAnimation(Direction.DOWN_RIGHT));
         }

@@ -57,6 +57,8 @@ public class BasePopup : MonoBehaviour, IPointerClickHandler
 	{
 		if(GetComponent<CanvasFader>() != null)
 		{
+			// Detached first, so a second hide before completion does not add it twice.
+			GetComponent<CanvasFader>().OnHideComplete -= OnHideComplete;
 			GetComponent<CanvasFader>().OnHideComplete += OnHideComplete;
 			GetComponent<CanvasFader>().Hide(fadeTime);
 		}

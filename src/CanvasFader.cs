@@ -95,8 +95,8 @@ public class CanvasFader : MonoBehaviour
 					OnShowComplete();
 				}
 
-				// A fade time of zero gives a ratio of zero over zero here.
-				float showFadeTime = _fFadeCounter/_fFadeTime;
+				// A fade time of zero shows at once.
+				float showFadeTime = _fFadeTime > 0.0f ? _fFadeCounter/_fFadeTime : 1.0f;
 				SetRelativeAlpha(showFadeTime);
 				break;
 
@@ -112,7 +112,7 @@ public class CanvasFader : MonoBehaviour
 					OnHideComplete();
 				}
 
-				float hideFadeTime = _fFadeCounter/_fFadeTime;
+				float hideFadeTime = _fFadeTime > 0.0f ? _fFadeCounter/_fFadeTime : 1.0f;
 				SetRelativeAlpha(hideFadeTime);
 
 				// If this fader reached its combpletion of deinit - disable the gameObject

@@ -14,6 +14,7 @@ public class GaussianBlurWithShader : MonoBehaviour {
 	Material blurMaterial;
 	Material overlayMaterial ;
 	Camera screenshotCamera;
+	Sprite blurred;
 	int rtW;
 	int rtH;
 
@@ -69,14 +70,17 @@ public class GaussianBlurWithShader : MonoBehaviour {
 			return false;
 		}
         
-		blurMaterial = new Material (blurShader);
+		// Made once and kept for later blurs.
+		if (blurMaterial == null)
+			blurMaterial = new Material (blurShader);
 		blurMaterial.hideFlags = HideFlags.DontSave;
 		if (!blurMaterial.shader.isSupported)
 		{
 			DebugUtils.Log ("Blur shader can't run on this device...");
 			return false;
 		}
-		overlayMaterial = new Material (additiveOverlayShader);
+		if (overlayMaterial == null)
+			overlayMaterial = new Material (additiveOverlayShader);
 		overlayMaterial.hideFlags = HideFlags.DontSave;
 		if (!overlayMaterial.shader.isSupported)
 		{
@@ -159,8 +163,9 @@ public class GaussianBlurWithShader : MonoBehaviour {
 	{
 		GaussianBlur (rt, resultTexture);
 		// Sprite covers the whole texture with a bottom-left pivot. A new sprite is created on
-		// every call.
-		Sprite blurred = Sprite.Create(resultTexture, 
+		// every call, and the previous one is destroyed.
+		Destroy (blurred);
+		blurred = Sprite.Create(resultTexture, 
 		                               new Rect(Vector2.zero, 
 		         							new Vector2(resultTexture.width, 
 			            							resultTexture.height) ), 

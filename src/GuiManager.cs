@@ -103,9 +103,7 @@ public class GuiManager : BaseSingletonObject
 	{ 
 		foreach(BasePopup popup in allPopups)
 		{ 
-			// Every popup is hidden with a zero fade time, so the requested fade time has no
-			// effect here.
-			popup.HidePopup(0.0f);
+			popup.HidePopup(fFadeTime);
 		}
     }
 

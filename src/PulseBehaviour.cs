@@ -164,7 +164,7 @@ public class PulseBehaviour : MonoBehaviour
         {
             
             // The stop is deferred. The pulse keeps going until it crosses the scale captured at
-            // start, so it never jumps.
+            // start, so it does not jump, or at the latest until its cycle ends.
             _bGoToIdle = true;
         }
     }
@@ -221,8 +221,9 @@ public class PulseBehaviour : MonoBehaviour
 
                 if (_bGoToIdle)
                 {
-                    // Uses <= so that landing exactly on the default also stops.
-                    if ((_newScale - _defaultScale3f.x) * (transform.localScale.x - _defaultScale3f.x) <= 0)
+                    // Uses <= so that landing exactly on the default also stops. A default outside
+                    // the pulse's scales is never crossed, so the end of the cycle stops too.
+                    if ((_newScale - _defaultScale3f.x) * (transform.localScale.x - _defaultScale3f.x) <= 0 || _pulseProgress >= 1)
                     {
                         transform.localScale = _defaultScale3f;
                         ChangeState(PulseState.IDLE);
@@ -241,7 +242,7 @@ public class PulseBehaviour : MonoBehaviour
                         // Counts completed shrink halves. Reaching 0 stops and sets pulseInfinite,
                         // so later starts pulse without limit unless it is cleared again.
                         howManyCycles--;
-                        if(howManyCycles == 0)
+                        if(howManyCycles <= 0)
                         {
                             ChangeState(PulseState.IDLE);
                             pulseInfinite = true;

@@ -37,10 +37,11 @@ public class PulseUIAlphaBehaviour : MonoBehaviour
         else
         {
             // Jumps to the end and runs Update at once, applying the curve value at 1 within this
-            // call.
+            // call, then stops, looping or not.
             _bIsPlaying = true;
             _fTimeCounter = durationTime;
             Update();
+            _bIsPlaying = false;
         }
     }
 	

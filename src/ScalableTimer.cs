@@ -74,7 +74,8 @@ public class ScalableTimer
 
     public void Resume()
     {
-        if (!IsTimerRunning)
+        // An elapsed or terminated timer has nothing left to resume.
+        if (!IsTimerRunning && TimeFromStart < TimeToCount)
         {
             currentTimer = Singleton.Instance.StartCoroutine(UpdateScalableTimerCoroutine());
             IsTimerRunning = true;

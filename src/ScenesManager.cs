@@ -179,9 +179,11 @@ public class ScenesManager : BaseSingletonObject
                             else
                             {
                                 // The previous scene is remembered so LOAD_MAIN can make it active
-                                // again once the additive scene is loaded.
+                                // again once the additive scene is loaded. The target is consumed
+                                // here so PROCESS_INPUT does not pick up the same request again.
                                 _sceneBeforeAdditive = _currentScene;
                                 _currentScene = _targetSceneToLoad;
+                                _targetSceneToLoad = ESceneType.SCENE_NONE;
                                 SetState(LoadingState.LOAD_MAIN);
                             }
                         }
@@ -219,12 +221,14 @@ public class ScenesManager : BaseSingletonObject
                             OnSceneClose(_currentScene, LevelStatePhase.BEGIN);
                             // Unloads whichever scene is active, assuming that is the current
                             // scene.
-                            SceneManager.UnloadSceneAsync(SceneManager.GetActiveScene().name);
+                            _sceneLoadOperation = SceneManager.UnloadSceneAsync(SceneManager.GetActiveScene().name);
                         }
                     }
                     else if (stateDesc.phase == StateMachine.StateMachinePhase.PROGRESS)
                     {
-                        _stateMachine.StateAccomplished();
+                        // Waits for the unload, so the close END and the cleanup follow it.
+                        if (_sceneLoadOperation == null || _sceneLoadOperation.isDone)
+                            _stateMachine.StateAccomplished();
                     }
                     else if (stateDesc.phase == StateMachine.StateMachinePhase.DONE)
                     {
@@ -311,14 +315,9 @@ public class ScenesManager : BaseSingletonObject
                     }
                     else if (stateDesc.phase == StateMachine.StateMachinePhase.DEINIT)
                     {
-                        // After an additive load the remembered scene becomes current and active
-                        // again.
-                        if (IsSceneAdditive(_currentScene))
-                        {
-                            _currentScene = _sceneBeforeAdditive;
-                        }
-
-                        SceneManager.SetActiveScene(SceneManager.GetSceneByName(GetSceneName(_currentScene)));
+                        // After an additive load the remembered scene becomes active again; it
+                        // becomes current once MERGE_SCENES has reported the load.
+                        SceneManager.SetActiveScene(SceneManager.GetSceneByName(GetSceneName(IsSceneAdditive(_currentScene) ? _sceneBeforeAdditive : _currentScene)));
                     }
                 }
                 break;
@@ -342,6 +341,13 @@ public class ScenesManager : BaseSingletonObject
                     {
                         OnSceneLoad(_currentScene, LevelStatePhase.END);
                         SetState(LoadingState.CURTAIN_FADE_OUT);
+                    }
+                    else if (stateDesc.phase == StateMachine.StateMachinePhase.DEINIT)
+                    {
+                        if (IsSceneAdditive(_currentScene))
+                        {
+                            _currentScene = _sceneBeforeAdditive;
+                        }
                     }
                 }
                 break;

@@ -47,7 +47,7 @@ public class ShakeBehaviour : MonoBehaviour
     {
         _bShake = false;
         _fTimeCounter = 0;
-        startRotation = transform.eulerAngles;
+        startRotation = transform.localEulerAngles;
 
     }
 	

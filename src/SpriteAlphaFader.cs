@@ -90,7 +90,8 @@ public class SpriteAlphaFader : MonoBehaviour
 					//Execute Callback
 					OnShowComplete();
 				}
-				float showTime = _fFadeCounter/_fFadeTime;
+				// A fade time of zero shows at once.
+				float showTime = _fFadeTime > 0.0f ? _fFadeCounter/_fFadeTime : 1.0f;
 				SetRelativeAlpha(showTime);
 				break;
 			case VisibilityState.HIDE_IN_PROGRESS:
@@ -104,7 +105,7 @@ public class SpriteAlphaFader : MonoBehaviour
 					//Execute Callback
 					OnHideComplete();
 				}
-				float hideTime = _fFadeCounter/_fFadeTime;
+				float hideTime = _fFadeTime > 0.0f ? _fFadeCounter/_fFadeTime : 1.0f;
 				SetRelativeAlpha(hideTime);
 
 				//Hide object when state change to HIDE

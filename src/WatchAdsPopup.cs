@@ -108,8 +108,8 @@ public class WatchAdsPopup : BasePopup
     }
 
     /// <summary>
-    /// Setting _bAdAccepted stops the countdown, so the timeout cannot hide the popup while the ad
-    /// plays.
+    /// Setting _bAdAccepted stops the countdown while an ad plays, so the timeout cannot hide the
+    /// popup then.
     /// </summary>
     public void ButtonWatchAdClick()
     {
@@ -122,8 +122,9 @@ public class WatchAdsPopup : BasePopup
             Singleton.GuiManager.WatchAdsPopup.HidePopup();
         }else
         {
-            // No ad available: goes down the failure path directly and the popup stays open with
-            // the countdown stopped.
+            // No ad available: goes down the failure path directly and the countdown goes on to
+            // the summary.
+            _bAdAccepted = false;
             RewardedAdFinished(ShowResult.Failed);
             Singleton.BIManager.LogEvent(BIManager.WATCH_AD_POPUP.AD_POPUP_FAILED, "Reason", "NoAds");
         }

@@ -103,6 +103,13 @@ public class EffectTests
 		Assert.InRange(group.alpha, 0.05f, 0.59f);
 		Play.Until(host, () => !sprite.gameObject.activeSelf && !group.gameObject.activeSelf, "hidden", 3f);
 
+		// A fade time of zero shows at once, at the base alpha.
+		spriteFader.Show(0f);
+		canvasFader.Show(0f);
+		host.Wait(0.05f);
+		Assert.Equal(0.8f, sprite.color.a);
+		Assert.Equal(0.6f, group.alpha);
+
 		Singleton.TimeMachine.UnpauseGame();
 		Play.Until(host, () => mesh.material.color.a == 0f, "mesh faded out", 2f);
 	}
@@ -140,6 +147,13 @@ public class EffectTests
 		Assert.True(pulse.transform.localScale.x > 1.2f);
 		Play.Until(host, () => pulse.GetPulseState() == PulseBehaviour.PulseState.IDLE, "pulse stopped", 2f);
 		Assert.Equal(Vector3.one, pulse.transform.localScale);
+		// A scale outside the pulse's range is never crossed: the stop comes at the cycle's end.
+		pulse.transform.localScale = new Vector3(0.5f, 0.5f, 1f);
+		pulse.EnablePulsing(true);
+		host.Wait(0.08f);
+		pulse.EnablePulsing(false);
+		Play.Until(host, () => pulse.GetPulseState() == PulseBehaviour.PulseState.IDLE, "pulse from outside its range stopped", 2f);
+		Assert.Equal(new Vector3(0.5f, 0.5f, 1f), pulse.transform.localScale);
 
 		// The glow's alpha goes up and down over the period; stopping restores its colour.
 		SpriteRenderer glow = new GameObject("Glow").AddComponent<SpriteRenderer>();
@@ -166,6 +180,12 @@ public class EffectTests
 		Assert.InRange(brightest, 0.4f, 0.5f);
 		host.Wait(0.1f);
 		Assert.Equal(0.1f, shine.color.a, 5);
+		// A looping one stops where its curve ends.
+		uiPulse.loop = true;
+		uiPulse.EnableEffect(true);
+		host.Wait(0.1f);
+		uiPulse.EnableEffect(false);
+		host.WaitUntil(() => { Assert.Equal(0.1f, shine.color.a, 5); return false; }, 0.4f);
 	}
 
 	[Fact]
@@ -203,8 +223,10 @@ public class EffectTests
 		rotate.Rotate(true);
 		Play.Until(host, () => rotate.transform.eulerAngles.z < stopped - 10f, "turning back", 2f);
 
-		// Shakes swing around the rotation the object had at Start.
+		// Shakes swing around the rotation the object had at Start, within its turned parent.
 		GameObject shaken = new GameObject("Shaken");
+		shaken.transform.SetParent(new GameObject("ShakenParent").transform);
+		shaken.transform.parent.localRotation = Quaternion.Euler(0f, 0f, 45f);
 		shaken.transform.localRotation = Quaternion.Euler(0f, 0f, 30f);
 		ShakeBehaviour shake = shaken.AddComponent<ShakeBehaviour>();
 		shake.shakeSpeed = 30f;

@@ -310,6 +310,19 @@ public class LevelTests
 		Open(host, "ReplayButton", 0);
 		Assert.Equal("0", Text("LevelScoreText"));
 		Assert.Contains("Flurry LogEvent: PLAY_START (Key = FarmIndex, Value = 0; Key = GameAmount, Value = 2; )", host.Log);
+
+		// An additive scene asked for in a level loads once on top of it, reported as itself from
+		// start to end, with nothing merged again; the level stays current.
+		List<string> loads = new List<string>();
+		Singleton.ScenesManager.OnSceneLoad += (scene, phase) => loads.Add(scene + " " + phase);
+		Singleton.ScenesManager.LoadScene(ScenesManager.ESceneType.LEVEL_GUI);
+		host.Wait(2.5f);
+		Assert.Equal(new[] { "LEVEL_GUI BEGIN", "LEVEL_GUI END" }, loads);
+		Assert.DoesNotContain(host.Log, line => line.StartsWith("Exception"));
+		Assert.Equal("level_0", SceneManager.GetActiveScene().name);
+		int logged = host.Log.Count;
+		Assert.Equal(0, Singleton.ScenesManager.GetCurrentPlayLevelIndex());
+		Assert.Equal(logged, host.Log.Count);
 	}
 
 	[Fact]
@@ -454,6 +467,14 @@ public class LevelTests
 		none.DrawSpline();
 		Assert.Empty(none.GetSplinePoints());
 		Assert.Equal(0, none.transform.childCount);
+		host.Up(0f, 0f);
+
+		// A release off the ground keeps the line, and the frames with no finger go on without an error.
+		host.Down(cow.position.x, cow.position.y);
+		host.Up(8.5f, 0f);
+		host.Wait(0.1f);
+		Assert.DoesNotContain(host.Log, line => line.StartsWith("Exception"));
+		host.Down(0f, 0f);
 		host.Up(0f, 0f);
 
 		// Goals: within 1.5 of the entry (not on it), and heading within about 53 degrees of the

@@ -67,15 +67,10 @@ public class PopupTests
 		Play.Until(host, () => bar.localScale.x < 0.8f, "countdown running", 2f);
 		Assert.Contains("Flurry LogEvent: AD_POPUP_SHOWED", host.Log);
 
-		// No ad here: the failure is reported and the countdown stops with the offer open.
-		host.Click("WatchAdButton");
-		Assert.Contains("Flurry LogEvent: AD_POPUP_FAILED (Key = Reason, Value = NoAds; )", host.Log);
-		float left = bar.localScale.x;
-		host.Wait(1.7f);
-		Assert.Equal(left, bar.localScale.x);
-		Assert.True(offer.gameObject.activeSelf);
-
-		// A finished ad (as the ad service reports it) offers tap-to-continue, which resumes the round.
+		// A finished ad (as the ad service reports it, the offer hidden while it played) offers
+		// tap-to-continue, which resumes the round.
+		offer.HidePopup();
+		Play.Until(host, () => !offer.gameObject.activeSelf, "offer hidden", 2f);
 		bool? gameOver = null;
 		Singleton.GameManager.OnGameOver += over => gameOver = over;
 		offer.RewardedAdFinished(ShowResult.Finished);
@@ -84,10 +79,11 @@ public class PopupTests
 		Assert.False(gameOver);
 		Play.Until(host, () => !Singleton.GuiManager.TapToContinuePopup.gameObject.activeSelf, "tap to continue hidden", 2f);
 
-		// Left alone, the countdown runs out and the summary opens instead.
-		offer.HidePopup();
-		Play.Until(host, () => !offer.gameObject.activeSelf, "offer hidden", 2f);
+		// No ad here: the failure is reported, and the countdown runs out and the summary opens instead.
 		offer.ShowPopup();
+		Play.Until(host, () => bar.localScale.x < 0.8f, "countdown running again", 2f);
+		host.Click("WatchAdButton");
+		Assert.Contains("Flurry LogEvent: AD_POPUP_FAILED (Key = Reason, Value = NoAds; )", host.Log);
 		Play.Until(host, () => GameObject.Find("SummaryPopup") != null && !offer.gameObject.activeSelf, "summary after the countdown", 4f);
 		Assert.False(offer.adButton.interactable);
 		Assert.Contains("Flurry LogEvent: AD_POPUP_BACK", host.Log);

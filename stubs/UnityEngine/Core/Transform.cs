@@ -53,6 +53,11 @@ namespace UnityEngine
 			set { rotation = Quaternion.Euler(value); }
 		}
 
+		public Vector3 localEulerAngles
+		{
+			get { return localRotation.eulerAngles; }
+		}
+
 		public Vector3 right
 		{
 			get { return rotation * Vector3.right; }
