@@ -2,7 +2,6 @@ using System.Diagnostics;
 using UnityEngine;
 using System;
 using Exception = System.Exception;
-using Real = System.DateTime;
 
 public class TimeMachine : BaseSingletonObject
 {
@@ -78,7 +77,7 @@ public class TimeMachine : BaseSingletonObject
 	private bool _bPauseLock = false;
 
 	private float _timeSinceStartupToGetServerTime;
-	private Real _serverTimeUTC = Real.UtcNow;
+	private DateTime _serverTimeUTC = DateTime.UtcNow;
 	private bool _synchronizationInProgress;
 	private bool _synchronizationIsValid = true;
 
@@ -248,7 +247,7 @@ public class TimeMachine : BaseSingletonObject
 	void UtcOnInitialized()
 	{
 		UTCTimeState = UTCSyncState.UTC_TIME_LOCAL;
-		_serverTimeUTC = Real.UtcNow;
+		_serverTimeUTC = DateTime.UtcNow;
 		_timeSinceStartupToGetServerTime = 0.0f;
 		_synchronizationInProgress = false;
 		_synchronizationIsValid = true;
@@ -279,9 +278,9 @@ public class TimeMachine : BaseSingletonObject
 		_synchronizationInProgress = true;
 	}
 
-	public Real GetRealUtcTime()
+	public DateTime GetRealUtcTime()
 	{
-		Real fromTimeRequest = _serverTimeUTC + System.TimeSpan.FromSeconds(timeSinceStartup - _timeSinceStartupToGetServerTime);
+		DateTime fromTimeRequest = _serverTimeUTC + System.TimeSpan.FromSeconds(timeSinceStartup - _timeSinceStartupToGetServerTime);
 		return fromTimeRequest;
 	}
 }
