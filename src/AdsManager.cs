@@ -36,9 +36,7 @@ public class AdsManager : BaseSingletonObject
     {
         if (HasRewardedVideo)
         {
-            var _ShowResultHandler = ShowResultHandler ?? HandleShowResult;
-
-            var options = new ShowOptions { resultCallback = _ShowResultHandler };
+            var options = new ShowOptions { resultCallback = ShowResultHandler ?? HandleShowResult };
             Advertisement.Show(placement, options);
 
             // Stamped and saved right after Show is requested, before any result arrives, so

@@ -89,16 +89,16 @@ public class Animal : MonoBehaviour
         switch(animal)
         {
             case AnimalType.COW:
-                animalRepresentation.runtimeAnimatorController = cowAnimation as RuntimeAnimatorController;
+                animalRepresentation.runtimeAnimatorController = cowAnimation;
                 break;
             case AnimalType.PIG:
-                animalRepresentation.runtimeAnimatorController = pigAnimation as RuntimeAnimatorController;
+                animalRepresentation.runtimeAnimatorController = pigAnimation;
                 break;
             case AnimalType.CHICKEN:
-                animalRepresentation.runtimeAnimatorController = chickenAnimation as RuntimeAnimatorController;
+                animalRepresentation.runtimeAnimatorController = chickenAnimation;
                 break;
             case AnimalType.DUCK:
-                animalRepresentation.runtimeAnimatorController = duckAnimation as RuntimeAnimatorController;
+                animalRepresentation.runtimeAnimatorController = duckAnimation;
                 break;
             default:
                 break;

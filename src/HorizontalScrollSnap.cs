@@ -67,12 +67,12 @@ public class HorizontalScrollSnap : MonoBehaviour, IBeginDragHandler, IEndDragHa
             {
                 // With 5 items, item i maps to i/4: 0, 0.25, 0.5, 0.75, 1. The snap targets assume
                 // evenly spaced children.
-                _scrollRect.horizontalNormalizedPosition = (float)i / Mathf.Max(1.0f, (float)_iItemsCount - 1.0f);
+                _scrollRect.horizontalNormalizedPosition = i / Mathf.Max(1.0f, _iItemsCount - 1.0f);
                 _itemsList.Add(new ScrollSnapItem(_scrollViewContent.GetChild(i).gameObject, _scrollViewContent.localPosition));
             }
         }
         // startingItem defaults to 1, the second child.
-        _scrollRect.horizontalNormalizedPosition = (float)_iStartingItem / Mathf.Max(1.0f, (float)_iItemsCount - 1.0f);
+        _scrollRect.horizontalNormalizedPosition = _iStartingItem / Mathf.Max(1.0f, _iItemsCount - 1.0f);
         _iContainerSize = (int)_scrollViewContent.gameObject.GetComponent<RectTransform>().offsetMax.x;
     }
 

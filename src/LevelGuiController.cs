@@ -61,12 +61,11 @@ public class LevelGuiController : MonoBehaviour
 	private void GameManager_OnGameOver( bool gameOver )
 	{
 		// OnGameOver(false) shows the GUI panel and OnGameOver(true) hides it.
-		bool win = true;
 		if( !gameOver )
 		{
 			GUIPanel.GetComponent<CanvasFader>().Show();
 		}
-		else if( gameOver == win )
+		else if( gameOver )
 		{
 			GUIPanel.GetComponent<CanvasFader>().Hide();
 		}

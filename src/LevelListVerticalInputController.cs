@@ -60,7 +60,7 @@ public class LevelListVerticalInputController : MonoBehaviour
 		for (int i = 0; i < levelDescriptions.Count; i++)
 		{
 			// Odd indices use the Left prefab, even ones the Right prefab.
-			GameObject GO = Instantiate(IsOdd(i) ? LevelAvatarPrefabLeft : LevelAvatarPrefabRight) as GameObject;
+			GameObject GO = Instantiate(IsOdd(i) ? LevelAvatarPrefabLeft : LevelAvatarPrefabRight);
 			GO.name = "Level_" + i;
 			_listObjectsRef.Add(GO.GetComponent<LevelButtonControll>());
 			// Indexing by i relies on the list being empty before this loop.
@@ -77,8 +77,7 @@ public class LevelListVerticalInputController : MonoBehaviour
 				lastUnlockedLevel = i;
 			}
 		}
-		IEnumerator SS1 = SetScrollPosition(lastUnlockedLevel);
-		StartCoroutine(SS1);
+		StartCoroutine(SetScrollPosition(lastUnlockedLevel));
 	}
 
     

@@ -240,9 +240,7 @@ public class Line : MonoBehaviour
     private bool CheckIfSectionClear(Vector2 a, Vector2 b)
     {
         int layer = 1 << LayerMask.NameToLayer("Restricted");
-        RaycastHit2D hit = new RaycastHit2D();
-        
-        hit = Physics2D.Linecast(a, b, layer);
+        RaycastHit2D hit = Physics2D.Linecast(a, b, layer);
 
         if (hit)
         {

@@ -53,8 +53,8 @@ public class MessageManager : MonoBehaviour
 		// show message
 		var newMessageTxt = Instantiate(MessagePrefab);
 		newMessageTxt.transform.SetParent(transform, false);
-		(newMessageTxt.GetComponent<RectTransform>()).localPosition = new Vector3(0, 0, 0); ;
-		(newMessageTxt.GetComponent<RectTransform>()).localScale = new Vector3(1, 1, 1);
+		newMessageTxt.GetComponent<RectTransform>().localPosition = new Vector3(0, 0, 0);
+		newMessageTxt.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
 
 		var textCompo = newMessageTxt.GetComponent<MessageTextControl>();
 		textCompo.SetMessageText(txt, color, timerHiding);

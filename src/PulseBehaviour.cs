@@ -273,8 +273,6 @@ public class PulseBehaviour : MonoBehaviour
     virtual protected float Evaluate(float startingS, float endingS, float pulseProgress)
     {
         // Virtual so subclasses can reshape the curve between the two scales.
-        float tempFloat = Mathf.Lerp(startingS, endingS, MathUtils.Progress.Linear(pulseProgress));
-
-        return tempFloat;
+        return Mathf.Lerp(startingS, endingS, MathUtils.Progress.Linear(pulseProgress));
     }
 }

@@ -185,8 +185,6 @@ public class ResizeBehaviour : MonoBehaviour
 
     float Evaluate(float startingScale, float endingScale, float pulseProgress)
     {
-        float tempFloat = Mathf.Lerp(startingScale, endingScale, MathUtils.Progress.Linear(pulseProgress));
-
-        return tempFloat;
+        return Mathf.Lerp(startingScale, endingScale, MathUtils.Progress.Linear(pulseProgress));
     }
 }

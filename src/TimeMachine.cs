@@ -139,7 +139,7 @@ public class TimeMachine : BaseSingletonObject
 
 	public float timeSinceStartup
 	{
-		get { return (float)stopwatchStart.ElapsedMilliseconds / 1000.0f; }
+		get { return stopwatchStart.ElapsedMilliseconds / 1000.0f; }
 		private set { }
 	}
 
@@ -280,7 +280,6 @@ public class TimeMachine : BaseSingletonObject
 
 	public DateTime GetRealUtcTime()
 	{
-		DateTime fromTimeRequest = _serverTimeUTC + System.TimeSpan.FromSeconds(timeSinceStartup - _timeSinceStartupToGetServerTime);
-		return fromTimeRequest;
+		return _serverTimeUTC + System.TimeSpan.FromSeconds(timeSinceStartup - _timeSinceStartupToGetServerTime);
 	}
 }
