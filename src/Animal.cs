@@ -310,11 +310,11 @@ public class Animal : MonoBehaviour
 
         if (_bAlarmState)
         {
-            alarm.GetComponent<SpriteAlphaFader>().Show(0.2f);
+            alarm.GetComponent<SpriteAlphaFader>().Show(SpriteAlphaFader.STANDARD_FADE_TIME);
         }
         else
         {
-            alarm.GetComponent<SpriteAlphaFader>().Hide(0.2f);
+            alarm.GetComponent<SpriteAlphaFader>().Hide(SpriteAlphaFader.STANDARD_FADE_TIME);
         }
 
     }
@@ -349,7 +349,7 @@ public class Animal : MonoBehaviour
     /// </summary>
     public void SetSpline(CatmullRomSpline spline)
     {
-        selectedIndicator.GetComponent<SpriteAlphaFader>().Hide(0.2f);
+        selectedIndicator.GetComponent<SpriteAlphaFader>().Hide(SpriteAlphaFader.STANDARD_FADE_TIME);
         if (activeSpline != null)
         {
             DeleteSpline();
@@ -375,7 +375,7 @@ public class Animal : MonoBehaviour
 
     public void SelectAnimal()
     {
-        selectedIndicator.GetComponent<SpriteAlphaFader>().Show(0.2f);
+        selectedIndicator.GetComponent<SpriteAlphaFader>().Show(SpriteAlphaFader.STANDARD_FADE_TIME);
         Singleton.SoundManagerValvatix.PlayAnimalSelectedSound(animalType);
     }
 

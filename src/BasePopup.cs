@@ -34,7 +34,7 @@ public class BasePopup : MonoBehaviour, IPointerClickHandler
 		
 	}
 
-	public virtual void ShowPopup(float fadeTime = 0.2f)
+	public virtual void ShowPopup(float fadeTime = CanvasFader.STANDARD_FADE_TIME)
 	{
 		// Skipping when already active keeps a second show from adding the completion handler
 		// twice.
@@ -53,7 +53,7 @@ public class BasePopup : MonoBehaviour, IPointerClickHandler
 		OnPopupShowed();
 	}
 
-	public virtual void HidePopup(float fadeTime = 0.2f)
+	public virtual void HidePopup(float fadeTime = CanvasFader.STANDARD_FADE_TIME)
 	{
 		if(GetComponent<CanvasFader>() != null)
 		{

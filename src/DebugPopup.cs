@@ -15,12 +15,12 @@ public class DebugPopup : BasePopup
 		levelSelectorText.text = debugPlayLevelIndex.ToString();
     }
 
-	public override void ShowPopup(float fadeTime = 0.2f)
+	public override void ShowPopup(float fadeTime = CanvasFader.STANDARD_FADE_TIME)
     { 
         base.ShowPopup(fadeTime);
     }
 
-	public override void HidePopup(float fadeTime = 0.2f)
+	public override void HidePopup(float fadeTime = CanvasFader.STANDARD_FADE_TIME)
 	{ 
 		base.HidePopup(fadeTime);
 	}

@@ -136,7 +136,7 @@ public class GameManager : BaseSingletonObject
 
 			if(Singleton.DataManager.ProfileManager.Viewer.IsTutorialFinished() == false)
             { 
-				Singleton.GuiManager.TutorialPopup.ShowPopup(0.2f);
+				Singleton.GuiManager.TutorialPopup.ShowPopup(CanvasFader.STANDARD_FADE_TIME);
 			}
 			else
 			{ 

@@ -102,7 +102,7 @@ public class LineCreator : MonoBehaviour
             //sprawdzanie czy mysza na ziemi
             int layerMask = 1 << LayerMask.NameToLayer("Ground");
 
-            RaycastHit2D hit = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector2.zero, 20f, layerMask);
+            RaycastHit2D hit = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector2.zero, maxDistance, layerMask);
 
             if (hit.collider != null)
             {

@@ -68,7 +68,7 @@ public class MessageTextControl : MonoBehaviour
 
     public void HideAndDeleteTextMessage()
     {
-        GetComponent<CanvasFader>().Hide(0.2f);
+        GetComponent<CanvasFader>().Hide(CanvasFader.STANDARD_FADE_TIME);
         GetComponent<CanvasFader>().OnHideComplete += DeleteMessage;
     }
 

@@ -27,7 +27,7 @@ public class SummaryPopup : BasePopup
        
 	}
     
-	public override void ShowPopup(float fadeTime = 0.2f)
+	public override void ShowPopup(float fadeTime = CanvasFader.STANDARD_FADE_TIME)
     {
 		// Panels and the next-level button are reset each time, because the popup object is reused
 		// between rounds.
@@ -92,7 +92,7 @@ public class SummaryPopup : BasePopup
 		}
     }
 
-	public override void HidePopup(float fadeTime = 0.2f)
+	public override void HidePopup(float fadeTime = CanvasFader.STANDARD_FADE_TIME)
     {
         base.HidePopup(fadeTime);
     }

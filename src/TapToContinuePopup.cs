@@ -11,12 +11,12 @@ public class TapToContinuePopup : BasePopup
 
     }
     
-	public override void ShowPopup(float fadeTime = 0.2f)
+	public override void ShowPopup(float fadeTime = CanvasFader.STANDARD_FADE_TIME)
     { 
         base.ShowPopup(fadeTime);
     }
 
-	public override void HidePopup(float fadeTime = 0.2f)
+	public override void HidePopup(float fadeTime = CanvasFader.STANDARD_FADE_TIME)
     {
         base.HidePopup(fadeTime);
     }

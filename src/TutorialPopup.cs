@@ -39,7 +39,7 @@ public class TutorialPopup : BasePopup
     /// Pauses the game first; all parts start hidden and the progress button locked until an
     /// animation calls ActivateProgressButton.
     /// </summary>
-    public override void ShowPopup(float fadeTime = 0.2f)
+    public override void ShowPopup(float fadeTime = CanvasFader.STANDARD_FADE_TIME)
     {
         Singleton.GameManager.PauseGame(true);
         Part1.SetActive(false);
@@ -50,7 +50,7 @@ public class TutorialPopup : BasePopup
         DetermineTutorialProgress();
     }
 
-    public override void HidePopup(float fadeTime = 0.2f)
+    public override void HidePopup(float fadeTime = CanvasFader.STANDARD_FADE_TIME)
     {
         base.HidePopup(fadeTime);
     }

@@ -28,7 +28,7 @@ public class WatchAdsPopup : BasePopup
     /// Resets both flags so the countdown stays frozen until the fade-in completes and
     /// OnPopupShowed fires.
     /// </summary>
-    public override void ShowPopup(float fadeTime = 0.2f)
+    public override void ShowPopup(float fadeTime = CanvasFader.STANDARD_FADE_TIME)
     {
         progresBar.localScale = Vector3.one;
         _bShowed = false;
@@ -101,7 +101,7 @@ public class WatchAdsPopup : BasePopup
         _bShowed = true;
     }
 
-    public override void HidePopup(float fadeTime = 0.2f)
+    public override void HidePopup(float fadeTime = CanvasFader.STANDARD_FADE_TIME)
     {
         _bShowed = false;
         base.HidePopup(fadeTime);
