@@ -252,9 +252,9 @@ public class Animal : MonoBehaviour
             {
                 // Aims one unit ahead, and step caps the actual move. A zero directionVector
                 // leaves the animal standing.
-                Vector2 _destinationPos = transform.position.ToVector2() + directionVector;
-                transform.position = Vector3.MoveTowards(transform.position, _destinationPos, step);
-                ChangeAnimation(_destinationPos);
+                Vector2 destinationPos = transform.position.ToVector2() + directionVector;
+                transform.position = Vector3.MoveTowards(transform.position, destinationPos, step);
+                ChangeAnimation(destinationPos);
             }
             DetectFatalCollision();
         }

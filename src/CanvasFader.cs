@@ -96,8 +96,8 @@ public class CanvasFader : MonoBehaviour
 				}
 
 				// A fade time of zero shows at once.
-				float showFadeTime = _fFadeTime > 0.0f ? _fFadeCounter/_fFadeTime : 1.0f;
-				SetRelativeAlpha(showFadeTime);
+				float showProgress = _fFadeTime > 0.0f ? _fFadeCounter/_fFadeTime : 1.0f;
+				SetRelativeAlpha(showProgress);
 				break;
 
 			case VisibilityState.HIDE_IN_PROGRESS: 
@@ -112,8 +112,8 @@ public class CanvasFader : MonoBehaviour
 					OnHideComplete();
 				}
 
-				float hideFadeTime = _fFadeTime > 0.0f ? _fFadeCounter/_fFadeTime : 1.0f;
-				SetRelativeAlpha(hideFadeTime);
+				float hideProgress = _fFadeTime > 0.0f ? _fFadeCounter/_fFadeTime : 1.0f;
+				SetRelativeAlpha(hideProgress);
 
 				// If this fader reached its combpletion of deinit - disable the gameObject
 				if(_visibilityState == VisibilityState.HIDE)

@@ -102,12 +102,12 @@ public class CatmullRomSpline : MonoBehaviour {
         float lineQuality = 0.2f; // jak blisko siebie maja byc wyliczone punkty
 
         //segmenty linii
-        int LoopI = Mathf.FloorToInt(1f / lineQuality);
+        int pointsPerSegment = Mathf.FloorToInt(1f / lineQuality);
 
         // With 0.2 the loop samples t = 0.2, 0.4 up to 1.0, so each segment gives five points. t =
         // 0 is left out because it equals the previous segment's t = 1. For example, 7 control
         // points give segments 1 to 4 and 20 spline points.
-        for (int i = 1; i <= LoopI; i++)
+        for (int i = 1; i <= pointsPerSegment; i++)
         {
             float t = i * lineQuality;
             Vector3 newPos = GetCatmullRomPosition(t, p1, p2, p3, p4);

@@ -38,9 +38,9 @@ public class LevelListVerticalInputController : MonoBehaviour
 	{
 		// delta is the scroll's normalized position. The parallax moves by its height above its
 		// parent's: 3000 vs 1920 gives y = -1080 at the top and 0 at the bottom.
-		RectTransform x = parallax.transform.parent.gameObject.GetComponent<RectTransform>();
+		RectTransform parallaxParent = parallax.transform.parent.gameObject.GetComponent<RectTransform>();
 		parallax.anchoredPosition = new Vector2(0f,
-		                                        -(parallax.sizeDelta.y-x.rect.height)*(delta.y));
+		                                        -(parallax.sizeDelta.y-parallaxParent.rect.height)*(delta.y));
 	}
 
     private void OnSceneLoad(ScenesManager.ESceneType scene, ScenesManager.LevelStatePhase phase)

@@ -273,13 +273,13 @@ public class Line : MonoBehaviour
 
         dist = dist / checkCount;
 
-        Vector2 pos = (b - a).normalized;
+        Vector2 dir = (b - a).normalized;
 
         Vector3 lastGoodPoint = new Vector3();
 
         for (int i = checkCount - 1; i >= 0; i--)
         {
-            lastGoodPoint = a + pos * (i * dist);
+            lastGoodPoint = a + dir * (i * dist);
 
             if (CheckIfSectionClear(a, lastGoodPoint))
             {

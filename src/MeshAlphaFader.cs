@@ -26,11 +26,11 @@ public class MeshAlphaFader : MonoBehaviour
             // material do not fade.
             Color tempColor = mesh.material.color;
             // A time of 0 gives infinity here, which clamps to 1 and fades out in a single frame.
-            float temp = Mathf.Clamp01(_fFadeTimer / _fFadeTime);
-            tempColor.a = 1 - temp;
+            float fadeProgress = Mathf.Clamp01(_fFadeTimer / _fFadeTime);
+            tempColor.a = 1 - fadeProgress;
             mesh.material.color = tempColor;
 
-            if(temp == 1)
+            if(fadeProgress == 1)
             {         
                 _bFadeStart = false;
                 _fFadeTimer = 0;

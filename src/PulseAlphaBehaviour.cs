@@ -89,10 +89,10 @@ public class PulseAlphaBehaviour : MonoBehaviour
             _currentState = PulseState.SHOWING;
         }
 
-        float temp = _fProgress / fPulsePeriodTime;
+        float pulseProgress = _fProgress / fPulsePeriodTime;
 
         // Period 1 and progress 0.25 give alpha 0.25.
-        _curreentColor.a = Mathf.Lerp(0.0f, 1.0f, temp);
+        _curreentColor.a = Mathf.Lerp(0.0f, 1.0f, pulseProgress);
 
         gameObject.GetComponent<SpriteRenderer>().color = _curreentColor;
 	}

@@ -7,7 +7,7 @@ public class ResizeBehaviour : MonoBehaviour
     //============================================================
     #region ENUM
     //============================================================
-    public enum PulseState
+    public enum ResizeState
     { 
         IDLE = 0,
         CHANGE_SCALE = 1
@@ -57,7 +57,7 @@ public class ResizeBehaviour : MonoBehaviour
     public float endingScale = 2.0f;
 
     
-    private PulseState _currentState;
+    private ResizeState _currentState;
 
     private float _scaleProgress;
 
@@ -88,11 +88,11 @@ public class ResizeBehaviour : MonoBehaviour
         transitionTime = time;
         choosenProgres = progressType;
         // Only an idle component restarts from progress 0.
-        if (_currentState == PulseState.IDLE)
+        if (_currentState == ResizeState.IDLE)
         {
             _defaultScale3f = transform.localScale;            
             _scaleProgress = 0;
-            ChangeState(PulseState.CHANGE_SCALE);
+            ChangeState(ResizeState.CHANGE_SCALE);
         }
     }
 
@@ -101,11 +101,11 @@ public class ResizeBehaviour : MonoBehaviour
     /// </summary>
     public void StartResizing()
     {
-        if (_currentState == PulseState.IDLE)
+        if (_currentState == ResizeState.IDLE)
         {
             _defaultScale3f = transform.localScale;            
             _scaleProgress = 0;
-            ChangeState(PulseState.CHANGE_SCALE);
+            ChangeState(ResizeState.CHANGE_SCALE);
         }
     }
 
@@ -118,7 +118,7 @@ public class ResizeBehaviour : MonoBehaviour
         }
     }
 
-    void ChangeState(PulseState newState)
+    void ChangeState(ResizeState newState)
     {
         _currentState = newState;        
     }
@@ -128,7 +128,7 @@ public class ResizeBehaviour : MonoBehaviour
     {
         switch(_currentState)
         {
-            case PulseState.CHANGE_SCALE:
+            case ResizeState.CHANGE_SCALE:
 
                 // transitionTime 0.5 adds 2 per second, so raw progress reaches 1 after 0.5 s and
                 // stays there: past 1 the slowdown curves fall back below 1.
@@ -168,13 +168,13 @@ public class ResizeBehaviour : MonoBehaviour
                     // Listeners run while the state is still CHANGE_SCALE. A StartResizing call
                     // from a handler therefore only overwrites the fields and does not restart.
                     OnMaxScaleReached(this.gameObject);
-                    ChangeState(PulseState.IDLE);
+                    ChangeState(ResizeState.IDLE);
                     
                 }
 
                 break;
 
-            case PulseState.IDLE:
+            case ResizeState.IDLE:
 
                 return;
 

@@ -104,13 +104,13 @@ public class SpawnController : MonoBehaviour
         {
             for (int i = 0; i < currentStageSpawnSlots.Count; i++)
             {
-                LevelSpawnPattern.SpawnSlot temp2 = currentStageSpawnSlots[i];
+                LevelSpawnPattern.SpawnSlot swappedSlot = currentStageSpawnSlots[i];
 
                 // The int overload excludes the upper bound, so randomIndex lies in i..Count-1.
                 int randomIndex = UnityEngine.Random.Range(i, currentStageSpawnSlots.Count);
 
                 currentStageSpawnSlots[i] = currentStageSpawnSlots[randomIndex];
-                currentStageSpawnSlots[randomIndex] = temp2;
+                currentStageSpawnSlots[randomIndex] = swappedSlot;
             }
         }
 
@@ -241,9 +241,9 @@ public class SpawnController : MonoBehaviour
     {
         if (lastSpawns.Count > 0)
         {
-            foreach (Vector2 some in lastSpawns)
+            foreach (Vector2 lastSpawn in lastSpawns)
             {
-                if (Vector2.Distance(v2, some) < minDistance)
+                if (Vector2.Distance(v2, lastSpawn) < minDistance)
                 {
                     return true;
                 }

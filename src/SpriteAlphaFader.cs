@@ -91,8 +91,8 @@ public class SpriteAlphaFader : MonoBehaviour
 					OnShowComplete();
 				}
 				// A fade time of zero shows at once.
-				float showTime = _fFadeTime > 0.0f ? _fFadeCounter/_fFadeTime : 1.0f;
-				SetRelativeAlpha(showTime);
+				float showProgress = _fFadeTime > 0.0f ? _fFadeCounter/_fFadeTime : 1.0f;
+				SetRelativeAlpha(showProgress);
 				break;
 			case VisibilityState.HIDE_IN_PROGRESS:
 				_fFadeCounter -= Time.unscaledDeltaTime;
@@ -105,8 +105,8 @@ public class SpriteAlphaFader : MonoBehaviour
 					//Execute Callback
 					OnHideComplete();
 				}
-				float hideTime = _fFadeTime > 0.0f ? _fFadeCounter/_fFadeTime : 1.0f;
-				SetRelativeAlpha(hideTime);
+				float hideProgress = _fFadeTime > 0.0f ? _fFadeCounter/_fFadeTime : 1.0f;
+				SetRelativeAlpha(hideProgress);
 
 				//Hide object when state change to HIDE
 				if(_visibilityState == VisibilityState.HIDE)

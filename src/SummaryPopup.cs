@@ -119,7 +119,7 @@ public class SummaryPopup : BasePopup
 		AfterAd(ShowResult.Skipped);
 	}
 
-	private void AfterAd(ShowResult obj)
+	private void AfterAd(ShowResult result)
     {
         // Unlock comes before the record. In that case the buttons are not shown here;
         // HideUnlockedLevelAvatar shows them and then plays the pending record animation.

@@ -43,10 +43,10 @@ public class WatchAdsPopup : BasePopup
         Singleton.GuiManager.WatchAdsPopup.OnPopupShowed += WatchAdsPopup_OnPopupShowed;
        
 
-        int nextLevelIndex = Singleton.ScenesManager.GetCurrentPlayLevelIndex();
+        int currentLevelIndex = Singleton.ScenesManager.GetCurrentPlayLevelIndex();
         // On every level but the last, with the next level still locked, the prompt shows the
         // score still needed to unlock it; otherwise it shows the gap to the stored highscore.
-        if (nextLevelIndex < Singleton.DataManager.ConfigManager.Viewer.GetLevelsCount() - 1)
+        if (currentLevelIndex < Singleton.DataManager.ConfigManager.Viewer.GetLevelsCount() - 1)
         {          
             if (!Singleton.DataManager.ProfileManager.Viewer.IsLevelUnlocked(Singleton.ScenesManager.GetCurrentPlayLevelIndex() + 1))
             {
