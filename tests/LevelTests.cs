@@ -7,7 +7,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Playing a level (jobs 4 to 10 of DESIGN) and the rules a round rests on. The level layout is
+/// Playing a level and the rules a round rests on. The level layout is
 /// example/Scenes/LevelScenes.cs: a 16 x 9 play area at the origin, the cow's house entry at
 /// (-6.5, 2), the pig's at (6.5, -2); the engine's Random starts from the same seed each run.
 /// </summary>
@@ -120,7 +120,7 @@ public class LevelTests
 	{
 		GameHost host = ToLevelList(null);
 
-		// Job 4: the curtain's bar fills, the GUI scene is merged into the level, the camera fits
+		// The curtain's bar fills, the GUI scene is merged into the level, the camera fits
 		// the 16 x 9 play area on the 16:9 screen, clouds drift and the level music plays.
 		Assert.Equal("100 %", Open(host, "Level_0", 0));
 		Assert.Equal("level_0", GameObject.Find("LevelGuiCanvas").scene.name);
@@ -130,7 +130,7 @@ public class LevelTests
 		Assert.Equal(3, GameObject.Find("CloudManager").transform.childCount);
 		Assert.NotNull(Play.Sound("playLevels_music"));
 
-		// Job 5: the tutorial pauses the game; each part locks the button until its animation ends.
+		// The tutorial pauses the game; each part locks the button until its animation ends.
 		TutorialPopup tutorial = UnityEngine.Object.FindObjectOfType<TutorialPopup>();
 		string[] parts = { "Draw a line from the animal to its house", "Beware of red lines! Animals can’t choose some paths!", "Don’t let animals bump into each other!" };
 		foreach (string part in parts)
@@ -146,7 +146,7 @@ public class LevelTests
 		Assert.Contains("\"tutorialFinished\":true", File.ReadAllText(Play.ProfileFile));
 		Assert.Contains("Guide 10 animals\r\nto complete this level", Messages());
 
-		// Job 6: the first cow is announced by a marker kept inside the screen, appears 3 s later
+		// The first cow is announced by a marker kept inside the screen, appears 3 s later
 		// off the screen where it was announced, and heads for the centre.
 		Transform warnings = GameObject.Find("AnimalSpawnWarnings").transform;
 		Play.Until(host, () => warnings.childCount > 0, "a spawn warning", 5f);
@@ -181,7 +181,7 @@ public class LevelTests
 		}, "bounced off the side border", 15f);
 		Assert.InRange(furthest, 7.4f, 7.6f);
 
-		// Job 9: the HUD's score shows the unlock target; the options pause the game behind a
+		// The HUD's score shows the unlock target; the options pause the game behind a
 		// blur, the toggles mute and save, and the back button leaves for the level list.
 		Assert.Equal("0/10", Text("LevelScoreText"));
 		Assert.Null(GameObject.Find("LevelBestScore"));
@@ -210,7 +210,7 @@ public class LevelTests
 		Assert.Equal("0", Text("LevelScoreText"));
 		Assert.Equal("0", Text("LevelBestScoreText"));
 
-		// Job 7: a path from the cow still standing in its spawn strip (its top showing on the
+		// A path from the cow still standing in its spawn strip (its top showing on the
 		// screen) crosses the border: it turns wrong.
 		Transform cow = null;
 		Vector2 edge = Vector2.zero;
@@ -256,7 +256,7 @@ public class LevelTests
 		Assert.Equal("1", Text("LevelBestScoreText"));
 		Assert.NotNull(GameObject.Find("MetaReach(Clone)"));
 
-		// Job 8: the cow is led into the nearest animal (redrawn as both move): the alarm, then
+		// The cow is led into the nearest animal (redrawn as both move): the alarm, then
 		// the crash ends the round, the two pulse and go, and the summary opens 2 s later.
 		Func<bool> crashed = () => host.Log.Contains("Vibrator: vibrate 70 ms");
 		for (int i = 0; i < 50 && !crashed(); i++)
@@ -295,7 +295,7 @@ public class LevelTests
 		Assert.Null(GameObject.Find("WatchAdsPopup"));
 		Play.Until(host, () => pair[0] == null && pair[1] == null, "both removed", 1f);
 
-		// Job 10: the record is shown and saved with the play time; level 1 was open, so next is offered.
+		// The record is shown and saved with the play time; level 1 was open, so next is offered.
 		Assert.Equal("1", Text("BestScoreText"));
 		Assert.Null(GameObject.Find("ScorePanel"));
 		Play.Until(host, () => GameObject.Find("ReplayButton") != null && GameObject.Find("NextLevelButton") != null, "summary buttons", 3f);

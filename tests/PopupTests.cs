@@ -9,7 +9,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Jobs 11-14: the watch-ad offer and tap-to-continue, on-screen messages, the debug level chooser
+/// The watch-ad offer and tap-to-continue, on-screen messages, the debug level chooser
 /// and the level carousel. No scene of the game opens the offer (it needs a rewarded video), the
 /// debug popup (its toolbar removes itself) or the carousel, so the tests start them as their
 /// callers would.
@@ -51,7 +51,7 @@ public class PopupTests
 	}
 
 	// ------------------------------------------------------------------------
-	// Job 11: the watch-ad offer and tap-to-continue
+	// The watch-ad offer and tap-to-continue
 	// ------------------------------------------------------------------------
 
 	[Fact]
@@ -107,7 +107,7 @@ public class PopupTests
 	}
 
 	// ------------------------------------------------------------------------
-	// Job 12: messages
+	// Messages
 	// ------------------------------------------------------------------------
 
 	[Fact]
@@ -153,7 +153,7 @@ public class PopupTests
 	}
 
 	// ------------------------------------------------------------------------
-	// Job 13: the debug level chooser
+	// The debug level chooser
 	// ------------------------------------------------------------------------
 
 	[Fact]
@@ -208,7 +208,7 @@ public class PopupTests
 	}
 
 	// ------------------------------------------------------------------------
-	// Job 14: the level carousel
+	// The level carousel
 	// ------------------------------------------------------------------------
 
 	private static GameObject Child(string name, GameObject parent)
